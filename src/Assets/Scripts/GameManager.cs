@@ -89,6 +89,7 @@ public class GameManager : MonoBehaviour
         player_pos.Add(transform.Find("GameSceneObj/ground4/PlayerPos").position.x);
 
         bullets = transform.Find("bullets");
+        game_state = GameState.ready;
     }
     #endregion
     #region 游戏方法

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SelfRotate : MonoBehaviour
 {
-    private short speed;
+    public short speed;
     
     void Start()
     {

@@ -1,0 +1,16 @@
+public enum GameState
+{
+    not_start,
+    ready,
+    change,
+    gaming,
+    part_finished,
+    finished,
+    pause,
+}
+
+public enum Language
+{
+    en,
+    cn,
+}

@@ -103,7 +103,13 @@ public static class Program
             canvas.transform.Find(path).gameObject.SetActive(false);
         for (int i = 1; i < 6; i++)
             canvas.transform.Find("StartPanel/AwardPanel/title/btn_" + i + "/already").gameObject.SetActive(false);
-        AddPanel<CollectionPanel>(canvas, "CollectionPanel", "Selector", "effect", "TeachPanel");
+        // the book's two pages of nine items (the second page and the second compose page start hidden)
+        for (int i = 1; i < 10; i++)
+        {
+            canvas.transform.Find("CollectionPanel/items/panel_1/collection " + i);
+            canvas.transform.Find("CollectionPanel/items/panel_2/collection " + i);
+        }
+        AddPanel<CollectionPanel>(canvas, "CollectionPanel", "Selector", "effect", "TeachPanel", "items/panel_2", "compose/panel_2");
         AddPanel<TurntablePanel>(canvas, "TurntablePanel", "zhuanpan/body/zhuanpan_fill");
         AddPanel<EvaluationPanel>(canvas, "EvaluationPanel", "bg/redeem");
         AddPanel<GetItemPanel>(canvas, "GetItemsPanel");

@@ -58,7 +58,6 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool is_down, is_held, is_up, over_ui;
-        private static bool next_down, next_up;
 
         public static Vector3 mousePosition;
 
@@ -77,38 +76,24 @@ namespace UnityEngine
             return new Touch { fingerId = 0, phase = phase, position = mousePosition };
         }
 
-        // the start program: the touch goes down (on the UI or on the game view) or comes up
+        // the start program, at the start of a frame: the touch goes down (on the UI or on the game view) or comes up
         public static void TouchDown(bool on_ui)
         {
-            next_down = true;
+            is_down = true;
+            is_held = true;
             over_ui = on_ui;
         }
 
         public static void TouchUp()
         {
-            next_up = true;
+            is_up = is_held;
+            is_held = false;
         }
 
         internal static void BeginFrame()
         {
             is_down = false;
             is_up = false;
-        }
-
-        internal static void Apply()
-        {
-            if (next_down)
-            {
-                is_down = true;
-                is_held = true;
-            }
-            if (next_up && is_held)
-            {
-                is_up = true;
-                is_held = false;
-            }
-            next_down = false;
-            next_up = false;
         }
     }
 

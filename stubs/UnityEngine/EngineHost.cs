@@ -44,7 +44,6 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Input.BeginFrame();
             Guard(on_frame_start);
-            Input.Apply();
             for (int i = 0; i < behaviours.Count; i++)
             {
                 MonoBehaviour mb = behaviours[i];

@@ -1507,6 +1507,7 @@ public class CollectionPanel : MonoBehaviour
     public void GetAward(int key, Config_Compose cc)
     {
         collections_state.Add(key + "_0", 1);
+        PlayerInfo.SetCollectionData(collections_state);
         UIManager.instance.ShowGetItemPanel(10101, coin, cc.award, false, false);
         PlayerInfo.ChangeCurrentCoin(cc.award);
         UIManager.instance.ShowCoin();

@@ -17,6 +17,6 @@ public class InProcess
         is_loaded = true;
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA", dir);
-        LoadConfigData.Init();
+        GameGate.Init();
     }
 }

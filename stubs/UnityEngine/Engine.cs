@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static float deltaTime = 1f / 60f;
         public static float time;
-        public static int frameCount;
     }
 
     public static class Random
@@ -51,7 +50,6 @@ namespace UnityEngine
     {
         public int fingerId;
         public TouchPhase phase;
-        public Vector2 position;
     }
 
     // one touch (finger 0), seen through both Unity's mouse and touch calls
@@ -65,15 +63,10 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && is_held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && is_up; }
 
-        public static int touchCount
-        {
-            get { return is_held || is_up ? 1 : 0; }
-        }
-
         public static Touch GetTouch(int index)
         {
             TouchPhase phase = is_down ? TouchPhase.Began : is_up ? TouchPhase.Ended : is_held ? TouchPhase.Moved : TouchPhase.Canceled;
-            return new Touch { fingerId = 0, phase = phase, position = mousePosition };
+            return new Touch { fingerId = 0, phase = phase };
         }
 
         // the start program, at the start of a frame: the touch goes down (on the UI or on the game view) or comes up
@@ -119,7 +112,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine("log: " + message); }
-        public static void LogWarning(object message) { Console.WriteLine("warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("error: " + message); }
     }
 
@@ -160,11 +152,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values().ContainsKey(key); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
 
         public static void Save()
         {
@@ -173,16 +160,6 @@ namespace UnityEngine
         public static string GetString(string key, string default_value)
         {
             return Values().TryGetValue(key, out string v) ? v : default_value;
-        }
-
-        public static int GetInt(string key, int default_value)
-        {
-            return Values().TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : default_value;
-        }
-
-        public static float GetFloat(string key, float default_value)
-        {
-            return Values().TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : default_value;
         }
 
         public static IEnumerable<string> Lines()
@@ -211,12 +188,6 @@ namespace UnityEngine
         public Material(string name)
         {
             this.name = name;
-        }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
         }
     }
 
@@ -349,11 +320,6 @@ namespace UnityEngine
         public float progress
         {
             get { return allow ? 1f : 0.9f; }
-        }
-
-        public bool isDone
-        {
-            get { return allow && EngineHost.active_scene == scene; }
         }
 
         public bool allowSceneActivation

@@ -40,7 +40,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            Time.frameCount++;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
             Guard(on_frame_start);
@@ -274,30 +273,25 @@ namespace UnityEngine
             Console.WriteLine("exception: " + e.GetType().Name + ": " + e.Message + " " + where);
         }
 
+        // the game instantiates prefabs only: a copy of the GameObject, its components and children
         internal static Object Instantiate(Object original, Transform parent)
         {
-            if (original is GameObject src)
+            GameObject src = (GameObject)original;
+            GameObject go = Clone(src);
+            go.name = src.name + "(Clone)";
+            if (parent != null)
             {
-                GameObject go = Clone(src);
-                go.name = src.name + "(Clone)";
-                if (parent != null)
-                {
-                    go.transform.parent_transform = parent;
-                    parent.children.Add(go.transform);
-                    go.scene_index = parent.gameObject.scene_index;
-                }
-                else
-                {
-                    roots.Add(go);
-                }
-                if (go.activeInHierarchy)
-                    Activate(go);
-                return go;
+                go.transform.parent_transform = parent;
+                parent.children.Add(go.transform);
+                go.scene_index = parent.gameObject.scene_index;
             }
-            if (original is Component comp)
-                return ((GameObject)Instantiate(comp.gameObject, parent)).GetComponent(comp.GetType());
-            Material mat = original as Material;
-            return mat != null ? new Material(mat) : original;
+            else
+            {
+                roots.Add(go);
+            }
+            if (go.activeInHierarchy)
+                Activate(go);
+            return go;
         }
 
         private static GameObject Clone(GameObject src)

@@ -77,15 +77,6 @@ namespace UnityEngine
         {
             return (T)EngineHost.Instantiate(original, parent);
         }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)EngineHost.Instantiate(original, null);
-            Transform t = copy is GameObject g ? g.transform : (copy as Component).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
     }
 
     public class GameObject : Object
@@ -97,10 +88,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public Transform transform { get; private set; }
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false)
         {
@@ -130,11 +117,6 @@ namespace UnityEngine
         public bool activeInHierarchy
         {
             get { return !is_prefab && active_self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public void SetActive(bool value)
@@ -232,11 +214,6 @@ namespace UnityEngine
             return game_object.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return game_object.GetComponent(type);
-        }
-
         internal virtual Component CloneFor(GameObject go)
         {
             Component c = (Component)MemberwiseClone();
@@ -287,11 +264,6 @@ namespace UnityEngine
             return co;
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         internal override Component CloneFor(GameObject go)
         {
             MonoBehaviour mb = (MonoBehaviour)base.CloneFor(go);
@@ -324,11 +296,6 @@ namespace UnityEngine
         public int childCount
         {
             get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         public void SetParent(Transform new_parent)
@@ -406,11 +373,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers)
         {
             localEulerAngles += eulers;
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
         }
 
         // the scene files are not written: a child that is looked up and missing is made on first lookup

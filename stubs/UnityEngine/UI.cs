@@ -64,11 +64,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
     }
 
@@ -83,11 +79,6 @@ namespace UnityEngine.EventSystems
 
         // true while the touch went down on a UI object rather than on the game view
         public bool IsPointerOverGameObject(int pointer_id)
-        {
-            return Input.over_ui;
-        }
-
-        public bool IsPointerOverGameObject()
         {
             return Input.over_ui;
         }

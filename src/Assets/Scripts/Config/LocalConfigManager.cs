@@ -15,11 +15,6 @@ namespace WelneLor
         public static List<T> Load<T>()
         {
             TextAsset text = Resources.Load("Config/" + typeof(T).Name) as TextAsset;
-            if (text == null)
-            {
-                Debug.Log("config not found: " + typeof(T).Name);
-                return new List<T>();
-            }
             return JsonMapper.ToObject<List<T>>(text.text);
         }
     }

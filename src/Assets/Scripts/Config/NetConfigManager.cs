@@ -13,11 +13,6 @@ namespace WelneLor
         public static List<T> Load<T>()
         {
             string path = Path.Combine(Application.persistentDataPath, "Config", typeof(T).Name + ".json");
-            if (!File.Exists(path))
-            {
-                Debug.Log("net config not found: " + path);
-                return new List<T>();
-            }
             return JsonMapper.ToObject<List<T>>(File.ReadAllText(path));
         }
     }

@@ -28,6 +28,7 @@ public class PlayTests
 
         Assert.Contains("Canvas/GamePanel/teach_panel/Text: Tap to shoot the cubes", output.Replace("\r", ""));
         Assert.Contains("analytics: level_success level=101001 item=1", output);
+        Assert.DoesNotContain("exception:", output);
         Assert.Contains("Canvas/EndPanel/pass_word/Text: Level 1-1 passed", output);
         Assert.Contains("Canvas/EndPanel/get_coin/Text: X 30", output);
         Assert.Equal("X 60", run.Shown("Canvas/EndPanel/get_coin/Text"));

@@ -63,6 +63,12 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && is_held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && is_up; }
 
+        // the stand-in is a touch device: one touch while it is held and in the frame it comes up
+        public static int touchCount
+        {
+            get { return is_held || is_up ? 1 : 0; }
+        }
+
         public static Touch GetTouch(int index)
         {
             TouchPhase phase = is_down ? TouchPhase.Began : is_up ? TouchPhase.Ended : is_held ? TouchPhase.Moved : TouchPhase.Canceled;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types: Vector2, Vector3, Quaternion, Color.
+// Stand-in for the Unity engine's value types: Vector2, Vector3, Quaternion, Color, and Mathf.
 using System;
 
 namespace UnityEngine
@@ -57,6 +57,11 @@ namespace UnityEngine
             return a + (b - a) * t;
         }
 
+    }
+
+    public static class Mathf
+    {
+        public static int Max(int a, int b) { return Math.Max(a, b); }
     }
 
     // holds the Euler angles it was made from, so that angles past 360 survive a round trip

@@ -273,6 +273,11 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Transform : Component, IEnumerable
     {
         internal Transform parent_transform;
@@ -338,7 +343,12 @@ namespace UnityEngine
         // positions compose by offset and scale (the stand-in does not turn child positions with a parent's rotation)
         public Vector3 position
         {
-            get { return parent_transform == null ? localPosition : parent_transform.position + Vector3.Scale(parent_transform.lossyScale, localPosition); }
+            get
+            {
+                if (is_destroyed)
+                    throw new MissingReferenceException("The object of type 'Transform' has been destroyed but you are still trying to access it.");
+                return parent_transform == null ? localPosition : parent_transform.position + Vector3.Scale(parent_transform.lossyScale, localPosition);
+            }
             set
             {
                 if (parent_transform == null)

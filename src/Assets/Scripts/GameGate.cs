@@ -202,6 +202,7 @@ public class GameGate : MonoBehaviour
         {
             realProgress = (int)(async.progress * 100);
             count = SetLoadingPercentage(realProgress, count);
+            yield return new WaitForEndOfFrame();
         }
         //虚值
         while (virtualProgress < 100)

@@ -360,7 +360,7 @@ public class GameManager : MonoBehaviour
                     ShowFinishObject();
                     effect.transform.DOKill();
                     Destroy(effect.gameObject);
-                    effect = MediaManager.instance.ShowParticle("effect/obj_finish_effect_2", parts_1.position);
+                    effect = MediaManager.instance.ShowParticle("effect/obj_finish_effect_2", effect.position);
                     effect.SetParent(Camera.main.transform);
                     effect.localPosition = new Vector3(0, 0, 9);
                 });

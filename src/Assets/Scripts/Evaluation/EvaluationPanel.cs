@@ -43,7 +43,7 @@ public class EvaluationPanel : MonoBehaviour
 
     private void Update()
     {
-        int tim = 3*24*60*60- ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time);
+        int tim = Mathf.Max(0, 3*24*60*60- ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
         int h = tim / 3600;
         int m = (tim - h * 3600) / 60;
         int s = tim % 60;
@@ -97,8 +97,8 @@ public class EvaluationPanel : MonoBehaviour
     {
         bg.DOScale(new Vector2(0, 0), 0.3f).OnComplete(()=> 
         {
-            dollar_icon.position = transform.Find("bg/Image").position;
-            dollar_icon.localScale = new Vector2(1,1);
+            dollar_ob.position = start_pos;
+            dollar_ob.localScale = new Vector2(1,1);
             UIManager.instance.isClick = true;
             transform.gameObject.SetActive(false);
         });

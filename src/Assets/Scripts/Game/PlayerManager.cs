@@ -72,7 +72,7 @@ public class PlayerManager : MonoBehaviour
                   .Where(_ => (Input.GetMouseButtonDown(0) || Input.GetMouseButton(0) || Input.GetMouseButtonUp(0)) && (GameManager.instance.GetGameState() == GameState.gaming || GameManager.instance.GetGameState() == GameState.ready))
                   .Subscribe(_ =>
                   {
-                      if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                      if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                       {
                           if (Input.GetMouseButtonDown(0))
                           {
@@ -142,7 +142,7 @@ public class PlayerManager : MonoBehaviour
                       }
                       else
                       {
-                          if (Input.GetMouseButton(0) && !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                          if (Input.GetMouseButton(0) && !EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                           {
                               power_count += Time.deltaTime;
 

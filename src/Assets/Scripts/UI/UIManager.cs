@@ -551,7 +551,7 @@ public class UIManager : UIBase
         }
         else
         {
-            current_level_pos = 716 + level_mask_pos[PlayerInfo.current_item] * 2 - current_level_pos;
+            current_level_pos = 716 + level_mask_pos[PlayerInfo.current_item] * 2 - level_process_start_pos;
         }
     }
 
@@ -1502,7 +1502,7 @@ public class UIManager : UIBase
             start_dollar_time = start_dollar_btn.transform.Find("timer").GetComponent<Text>();
             start_dollar_text.text = "$" + PlayerInfo.dollar;
 
-            int total_time = 72 * 3600 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time);
+            int total_time = Mathf.Max(0, 72 * 3600 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
             int hour = total_time / 3600;
             int min = (total_time - hour * 3600) / 60;
             int sec = total_time % 60;

@@ -187,7 +187,7 @@ public class CollectionPanel : MonoBehaviour
         qmark_1 = compose_panel_1.Find("c_1/Image_1").GetComponent<Image>().sprite;
         qmark_2 = compose_panel_1.Find("c_2/Image_1").GetComponent<Image>().sprite;
         qmark_3 = compose_panel_1.Find("c_3/Image_1").GetComponent<Image>().sprite;
-        compose_max_page = WelneLor.LoadConfigData._Config_ComposeManager.GetList().Count / 3 + 1;
+        compose_max_page = (WelneLor.LoadConfigData._Config_ComposeManager.GetList().Count + 2) / 3;
 
         for (int i = 1; i < 4; i++)
         {
@@ -230,13 +230,13 @@ public class CollectionPanel : MonoBehaviour
                 selector_snake = true;
             }
         }
-        if (UIManager.instance.isClick && Input.GetMouseButtonDown(0) && Input.GetTouch(0).phase == TouchPhase.Began)
+        if (UIManager.instance.isClick && Input.GetMouseButtonDown(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Began))
         {
             input_pos = Input.mousePosition;
         }
 
 
-        if (Input.GetMouseButtonUp(0) && Input.GetTouch(0).phase == TouchPhase.Ended)         //鼠标左键松开
+        if (Input.GetMouseButtonUp(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended))         //鼠标左键松开
         {
             //当为滑动，且没有拖动object，则进入翻页界面
             if (input_pos.x - Input.mousePosition.x > Screen.width * 0.2f && selector_timer < _selector_timer)       //结束点在起始点的左侧
@@ -282,7 +282,7 @@ public class CollectionPanel : MonoBehaviour
             }
         }
         //如果处于拖动模式，则鼠标拖动物体
-        if (selector_snake && Input.GetMouseButton(0) && Input.GetTouch(0).phase == TouchPhase.Moved)
+        if (selector_snake && Input.GetMouseButton(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Moved))
         {
             if (!selector.gameObject.activeSelf)
             {

@@ -209,8 +209,8 @@ public class TurntablePanel : MonoBehaviour {
         MediaManager.instance.PlayAudio("shoot");
         zhuanpan.DOLocalRotate(new Vector3(0, 0, rotate), 5).OnUpdate(() => 
         {   
-            time += lats_rot - zhuanpan.transform.localRotation.z;
-            lats_rot = zhuanpan.transform.localRotation.z;
+            time += lats_rot - zhuanpan.transform.localEulerAngles.z / 360;
+            lats_rot = zhuanpan.transform.localEulerAngles.z / 360;
             if (time > 0.125f || time < -0.125f)
             {
                 time = 0;

@@ -40,6 +40,15 @@ public class FailTests
         Assert.Contains("Canvas/GamePanel/left/coin/Text", output);
     }
 
+    [Fact]
+    public void A_barrier_hit_as_the_next_stage_turns_in_still_fails_the_level()
+    {
+        PlayerRun run = After("0", "101001", "0");
+        string output = run.Run("wait 4", "tap", "wait 2", "press", "wait 6.8", "hit Game/bullets barrier", "release", "wait 11");
+
+        Assert.Contains("analytics: level_fail level=101001 item=1", output);
+    }
+
     [Theory]
     [InlineData("click Canvas/FailedPanel/RedoButton")]
     [InlineData("wait 8")]

@@ -38,6 +38,18 @@ public class PlayTests
         Assert.Equal("160", run.Shown("Canvas/StartPanel/coin/Text"));
     }
 
+    [Fact]
+    public void The_double_is_offered_once_the_coins_are_counted_and_pays_once()
+    {
+        PlayerRun run = new PlayerRun(new Dictionary<string, string> { ["100501"] = "1", ["100502"] = "1" });
+        List<string> c = PlayToEndPanel();
+        c[c.Count - 1] = "wait 6.4";
+        c.AddRange(new[] { "click Canvas/EndPanel/double", "wait 2", "click Canvas/EndPanel/double", "wait 2" });
+        run.Run(c.ToArray());
+
+        Assert.Equal("160", run.prefs["10101"]);
+    }
+
     [Theory]
     [InlineData("101001", "1", "101002")]
     [InlineData("101006", "3", "101001")]

@@ -48,6 +48,7 @@ public class TurntableTests
         List<string> c = new List<string>(open);
         for (int i = 0; i < 200; i++)
             c.AddRange(new[] { "click Canvas/TurntablePanel/btn_video", "wait 8", "click Canvas/GetItemsPanel/btn_return", "wait 1" });
+        c.Add("show Canvas/TurntablePanel/coin");
         run.Run(c.ToArray());
 
         // rows: coins x50 weight 20, hearts 15, scrolls x2 15, five others 10 each (of 100)
@@ -55,6 +56,7 @@ public class TurntableTests
         foreach (string k in new[] { "10105", "10106", "10107", "10108", "10109" })
             picks[k] = Saved(run, k);
         Assert.Equal(200, picks.Values.Sum());
+        Assert.Equal(run.prefs["10101"], run.Shown("Canvas/TurntablePanel/coin/Text"));
         foreach (KeyValuePair<string, int> p in picks)
         {
             int expected = 2 * (p.Key == "coin" ? 20 : p.Key == "heart" || p.Key == "scroll" ? 15 : 10);

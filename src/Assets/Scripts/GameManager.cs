@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class GameManager : MonoBehaviour
 {
     //硬币数量
-    private int coin_count = 0;
+    public int coin_count = 0;
     //零件下标
     private int index = 0;
 
@@ -136,7 +136,8 @@ public class GameManager : MonoBehaviour
                 { 
                     parts_2.DORotate(new Vector3(0f, 210f, 0f), 0.6f).OnComplete(() =>
                     {
-                        game_state = GameState.gaming;
+                        if (game_state != GameState.pause)
+                            game_state = GameState.gaming;
                         parts_2.gameObject.AddComponent<PartsRoate>();
                     });
                 });
@@ -147,7 +148,8 @@ public class GameManager : MonoBehaviour
                 { 
                     parts_3.DORotate(new Vector3(0f, 210f, 0f), 0.6f).OnComplete(() =>
                     {
-                        game_state = GameState.gaming;
+                        if (game_state != GameState.pause)
+                            game_state = GameState.gaming;
                         parts_3.gameObject.AddComponent<PartsRoate>();
                     });
 

@@ -999,7 +999,7 @@ public class UIManager : UIBase
         temp_coin = coin;
         MediaManager.instance.PlayAudio("get");
         end_get_coin_text.text = "X " + GameManager.instance.temp_coin + "";
-        btn_double.gameObject.SetActive(true);
+        btn_double.gameObject.SetActive(coin == GameManager.instance.coin_count);
         btn_next.transform.localPosition = new Vector2(-btn_double.transform.localPosition.x, btn_next.transform.localPosition.y);
         GameManager.instance.EndPanelAnimation();
     }

@@ -234,6 +234,7 @@ public class TurntablePanel : MonoBehaviour {
     public void ShowItem()
     {
         PlayerInfo.SaveItem(LoadConfigData._Config_TurntableManager.GetList()[index - 1].item_id, LoadConfigData._Config_TurntableManager.GetList()[index - 1].count);
+        UIManager.instance.ShowCoin();
         UIManager.instance.ShowGetItemPanel(
             LoadConfigData._Config_TurntableManager.GetList()[index - 1].item_id,
             zhuanpan.Find("item" + index).GetComponent<Image>().sprite,

@@ -165,7 +165,7 @@ public class GameManager : MonoBehaviour
     }
     public void PassPart()
     {
-        if (part < 4 && dollar_parent > 0)
+        if (part < 4 && dollar_part > 0)
         {
             GetDollarOnPassPart();
         }
@@ -624,7 +624,7 @@ public class GameManager : MonoBehaviour
             dollar_trans_2 = (Object.Instantiate(Resources.Load("Prefabs/dollar"), trans2[random]) as GameObject).transform;
             random = Random.Range(0, trans3.Count);
             dollar_trans_3 = (Object.Instantiate(Resources.Load("Prefabs/dollar"), trans3[random]) as GameObject).transform;
-            dollar_parent = 1; 
+            dollar_part = 1; 
         } 
     }
     #endregion
@@ -652,7 +652,7 @@ public class GameManager : MonoBehaviour
     public float dollar = 0;
     public float current_cube_count = 0;
 
-    public int dollar_parent = 0;
+    public int dollar_part = 0;
     public int cube_count
     {
         get; private set;
@@ -667,15 +667,15 @@ public class GameManager : MonoBehaviour
     private void GetDollarOnPassPart()
     { 
         Transform dollar_trans = null;
-        if( part == 1 && part == dollar_parent)
+        if( part == 1 && part == dollar_part)
         {
             dollar_trans = dollar_trans_1;
         }
-        else if( part == 2 && part == dollar_parent)
+        else if( part == 2 && part == dollar_part)
         {
             dollar_trans = dollar_trans_2;
         }
-        else if(part == dollar_parent)
+        else if(part == dollar_part)
         {
             dollar_trans = dollar_trans_3;
         }
@@ -703,7 +703,7 @@ public class GameManager : MonoBehaviour
 
     public void GetDollar()
     {   
-        dollar_parent++;
+        dollar_part++;
         if (PlayerInfo.dollar <3f)
         { 
             dollar += float.Parse(UnityEngine.Random.Range(0.05f, 0.1f).ToString("f3"));

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameOptionState
 {
-    public static bool isAudio = true, isMusic = true,isSnake=true;
+    public static bool isAudio = true, isMusic = true,isShake=true;
 
     public static GameState game_state;
 }

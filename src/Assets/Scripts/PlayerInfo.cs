@@ -85,7 +85,7 @@ public class PlayerInfo
     private const string KEY_COLLECTION = "100902";
     private const string KEY_MUSIC = "101101";
     private const string KEY_AUDIO = "101102";
-    private const string KEY_SNAKE = "101103";
+    private const string KEY_SHAKE = "101103";
     private const string KEY_RATE = "10010";
 
     //读取全部存档
@@ -126,7 +126,7 @@ public class PlayerInfo
 
         GameOptionState.isMusic = GetBool(KEY_MUSIC);
         GameOptionState.isAudio = GetBool(KEY_AUDIO);
-        GameOptionState.isSnake = GetBool(KEY_SNAKE);
+        GameOptionState.isShake = GetBool(KEY_SHAKE);
 
         //第一次启动：记录创建时间
         if (PlayerPrefs.HasKey(KEY_CREATE_TIME))
@@ -177,7 +177,7 @@ public class PlayerInfo
     {
         SaveData(KEY_MUSIC, ToValue(GameOptionState.isMusic));
         SaveData(KEY_AUDIO, ToValue(GameOptionState.isAudio));
-        SaveData(KEY_SNAKE, ToValue(GameOptionState.isSnake));
+        SaveData(KEY_SHAKE, ToValue(GameOptionState.isShake));
     }
 
     public static void SaveVideoTurntable()
@@ -261,7 +261,7 @@ public class PlayerInfo
     }
 
     //已收集数量：id 小于最远进度物品的物品（与图鉴点亮规则相同）
-    public static int GetConllectionCount()
+    public static int GetCollectionCount()
     {
         int max_id = 0;
         if (LoadConfigData._Config_LevelManager.JudgeHasData(max_level))

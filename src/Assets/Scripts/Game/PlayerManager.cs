@@ -33,7 +33,7 @@ public class PlayerManager : MonoBehaviour
     Vector3 cube_scale = new Vector3(0.7f, 0.7f, 0.7f);
     Vector3 show_cube_scale = new Vector3(0.7f, 0.7f, 0.7f);
 
-    float orgin_z = -10;
+    float origin_z = -10;
 
     Transform left_handle_1;
     Transform left_handle_2;
@@ -347,10 +347,10 @@ public class PlayerManager : MonoBehaviour
         }
         show_cube.gameObject.SetActive(false);
         var go = ObjectPool.instance.CreateObject(PlayerInfo.current_bullet + "", new Vector3(transform.position.x, transform.position.y, transform.position.z + 2.5f), transform.rotation);
-        PlayerSnake();
+        PlayerShake();
         go.transform.localScale = cube_scale;
         go.transform.SetParent(GameManager.instance.bullets);
-        if (GameOptionState.isSnake)
+        if (GameOptionState.isShake)
         {
             GameManager.instance.android_tools.Shake(20);
         }
@@ -455,7 +455,7 @@ public class PlayerManager : MonoBehaviour
         go.transform.SetParent(transform);
         go.transform.localScale = new Vector3(0.68f, 0.68f, 0.68f);
         GameManager.instance.GameFail();
-        if(GameOptionState.isSnake)
+        if(GameOptionState.isShake)
         {
             GameManager.instance.android_tools.Shake(650);
         }
@@ -496,21 +496,21 @@ public class PlayerManager : MonoBehaviour
     }
 
     //玩家震动
-    public void PlayerSnake()
+    public void PlayerShake()
     {
-        if (orgin_z == -10)
+        if (origin_z == -10)
         {
-            orgin_z = transform.position.z;
+            origin_z = transform.position.z;
         }
 
-        float next_z =UnityEngine.Random.Range(orgin_z - 0.3f, orgin_z+0.3f);
+        float next_z =UnityEngine.Random.Range(origin_z - 0.3f, origin_z+0.3f);
         transform.DOKill();
-        transform.DOMoveZ(next_z,0.03f).OnComplete(()=> { transform.DOMoveZ(orgin_z, 0.03f); });
+        transform.DOMoveZ(next_z,0.03f).OnComplete(()=> { transform.DOMoveZ(origin_z, 0.03f); });
     }
 
     public void PlayerReviveAnim()
     {
-        float orgin_y = transform.position.y;
+        float origin_y = transform.position.y;
         transform.position= new Vector3(transform.position.x, 23, transform.position.z);
         show_cube.SetActive(true);
         show_cube.transform.localScale = show_cube_scale;
@@ -525,7 +525,7 @@ public class PlayerManager : MonoBehaviour
         left_handle_3.parent.DOLocalMoveX(-0.9f, 0.3f);
         right_handle_3.parent.DOLocalMoveX(0.9f, 0.3f);
 
-        transform.DOMoveY(orgin_y,0.8f).OnComplete(()=>
+        transform.DOMoveY(origin_y,0.8f).OnComplete(()=>
         {
             left_handle_1.parent.DOLocalMoveX(-0.1f, 0.3f);
             right_handle_1.parent.DOLocalMoveX(0.1f, 0.3f);

@@ -85,7 +85,7 @@ public class UIManager : UIBase
 
     private Transform collection_panel;
 
-    private Button btn_shop_retun;
+    private Button btn_shop_return;
 
     private GameObject fire_rate_coin;
     private GameObject fly_rate_coin;
@@ -422,7 +422,7 @@ public class UIManager : UIBase
         MediaManager.instance.SetBGM(GameOptionState.isMusic);
 
         btn_se_image_close.gameObject.SetActive(!GameOptionState.isAudio);
-        btn_vibrate_image_close.gameObject.SetActive(!GameOptionState.isSnake);
+        btn_vibrate_image_close.gameObject.SetActive(!GameOptionState.isShake);
 
         turntable_panel = transform.Find("TurntablePanel");
 
@@ -443,8 +443,8 @@ public class UIManager : UIBase
         });
         BindButton(ref close_option_btn, option_title, "btn_return", null, HideOptionPanel);
         BindButton(ref btn_vibrate, option_title, "btn_vibrate", () => {
-            GameOptionState.isSnake = !GameOptionState.isSnake;
-            btn_vibrate_image_close.gameObject.SetActive(!GameOptionState.isSnake);
+            GameOptionState.isShake = !GameOptionState.isShake;
+            btn_vibrate_image_close.gameObject.SetActive(!GameOptionState.isShake);
             PlayerInfo.SaveOptionData();
         });
         BindButton(ref btn_ua, option_title, "ua", null, () => {
@@ -469,7 +469,7 @@ public class UIManager : UIBase
         turntable_point = btn_turntable.transform.Find("point").gameObject;
 
         shop_panel = transform.Find("ShopPanel");
-        BindButton(ref btn_shop_retun, shop_panel, "btn_return", null, HideShopPanel);
+        BindButton(ref btn_shop_return, shop_panel, "btn_return", null, HideShopPanel);
 
         current_level = transform.Find("StartPanel/Level/current/Text").GetComponent<Text>();
         current_level_big = transform.Find("StartPanel/Level/current_level").GetComponent<Text>();
@@ -1378,7 +1378,7 @@ public class UIManager : UIBase
     private Button dialog_no;
     private GameObject dialog;
     private Transform dialog_bg;
-    private Vector2 orgine_pos;
+    private Vector2 origin_pos;
     private Vector2 center_pos;
 
     private Text dialog_yes_2_text;
@@ -1391,13 +1391,13 @@ public class UIManager : UIBase
         dialog_yes = dialog_bg.Find("Yes").GetComponent<Button>();
         dialog_no = dialog_bg.Find("No").GetComponent<Button>();
         dialog_yes_2 = dialog.transform.Find("Yes_2").GetComponent<Button>();
-        orgine_pos = dialog_yes.transform.localPosition;
-        center_pos = new Vector2(0, orgine_pos.y);
+        origin_pos = dialog_yes.transform.localPosition;
+        center_pos = new Vector2(0, origin_pos.y);
 
         dialog_yes_2_text = dialog_yes_2.transform.Find("Text").GetComponent<Text>();
     }
 
-    public void ShowDialod(string content, Callback yCall,int word = 54)
+    public void ShowDialog(string content, Callback yCall,int word = 54)
     {
         dialog_yes_2_text.text = GameLanguage.GetWords(word);
 
@@ -1432,10 +1432,10 @@ public class UIManager : UIBase
         });
     }
 
-    public void ShowDialod(string content, Callback yCall, Callback nCall)
+    public void ShowDialog(string content, Callback yCall, Callback nCall)
     {
         dialog_text.text = "    " + content;
-        dialog_yes.transform.localPosition = orgine_pos;
+        dialog_yes.transform.localPosition = origin_pos;
         dialog_no.gameObject.SetActive(true);
         dialog_yes.gameObject.SetActive(true);
         dialog_yes_2.gameObject.SetActive(false);

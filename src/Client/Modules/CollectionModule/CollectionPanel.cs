@@ -29,13 +29,13 @@ public class CollectionPanel : MonoBehaviour
     private Image selector;
     private Transform selected;
     private bool isSelector;
-    private bool selector_snake;
+    private bool selector_shake;
     private float selector_timer, _selector_timer = 0.5f;
-    private Vector2 orgin_pos;
+    private Vector2 origin_pos;
     private float item_top, item_down;
     private int index = 1;              //页码，用于动画效果
     private Sprite button_on, button_off;
-    private Vector2 orgin_button;    //按钮的初始位置    
+    private Vector2 origin_button;    //按钮的初始位置    
 
     private Transform compose;         //合成界面总成
     private Transform compose_panel_1, compose_panel_2;     //合成界面的页PanelType
@@ -81,7 +81,7 @@ public class CollectionPanel : MonoBehaviour
 
         //卷轴数量
         scroll_text = transform.Find("scroll/Text").GetComponent<Text>();
-        ShowScollCount();
+        ShowScrollCount();
 
         teach_panel = transform.Find("TeachPanel").gameObject;
         teach_image = teach_panel.transform.Find("Image");
@@ -94,7 +94,7 @@ public class CollectionPanel : MonoBehaviour
         btn_office.transform.Find("Text").GetComponent<Text>().text = GameLanguage.GetWords(12);
         btn_return.transform.Find("Text").GetComponent<Text>().text = GameLanguage.GetWords(13);
 
-        process.text = GameLanguage.GetWords(50) + ":" + PlayerInfo.GetConllectionCount() + "/"
+        process.text = GameLanguage.GetWords(50) + ":" + PlayerInfo.GetCollectionCount() + "/"
             + WelneLor.LoadConfigData._Config_ItemManager.GetList().Count;
     }
 
@@ -104,7 +104,7 @@ public class CollectionPanel : MonoBehaviour
         btn_room = transform.Find("btn_room").GetComponent<Image>();
         btn_outside = transform.Find("btn_outside").GetComponent<Image>();
         btn_office = transform.Find("btn_office").GetComponent<Image>();
-        orgin_button = btn_outside.transform.localPosition;
+        origin_button = btn_outside.transform.localPosition;
         button_on = Resources.Load("Texture/huang_btn", typeof(Sprite)) as Sprite;     //选中按钮
         button_off = Resources.Load("Texture/lan_btn", typeof(Sprite)) as Sprite;     //未选中按钮
 
@@ -123,7 +123,7 @@ public class CollectionPanel : MonoBehaviour
         panel_1 = items.Find("panel_1");                            //左侧界面
         panel_2 = items.Find("panel_2");                            //右侧界面
 
-        orgin_pos = panel_1.Find("collection 1/icon").localPosition;                //获取selector的初始位置
+        origin_pos = panel_1.Find("collection 1/icon").localPosition;                //获取selector的初始位置
 
         //panel1中的部件，只有Transform，需要用代码行组件
         for (int i = 1; i < panel_1.childCount + 1; i++)
@@ -221,13 +221,13 @@ public class CollectionPanel : MonoBehaviour
     void Update()
     {
         //当是被点击，没有拖动的时候，计时器开始计时
-        if (isSelector && !selector_snake)
+        if (isSelector && !selector_shake)
         {
             selector_timer += Time.deltaTime;
             if (selector_timer > _selector_timer && selected != null)
             {
-                ImageSnake();
-                selector_snake = true;
+                ImageShake();
+                selector_shake = true;
             }
         }
         if (UIManager.instance.isClick && Input.GetMouseButtonDown(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Began))
@@ -282,7 +282,7 @@ public class CollectionPanel : MonoBehaviour
             }
         }
         //如果处于拖动模式，则鼠标拖动物体
-        if (selector_snake && Input.GetMouseButton(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Moved))
+        if (selector_shake && Input.GetMouseButton(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Moved))
         {
             if (!selector.gameObject.activeSelf)
             {
@@ -297,10 +297,10 @@ public class CollectionPanel : MonoBehaviour
         PlayerInfo.SetIsNew(false);
         if (items != null)
         {
-            process.text = GameLanguage.GetWords(50) + ":" + PlayerInfo.GetConllectionCount() + "/"
+            process.text = GameLanguage.GetWords(50) + ":" + PlayerInfo.GetCollectionCount() + "/"
             + WelneLor.LoadConfigData._Config_ItemManager.GetList().Count;
 
-            ShowScollCount();
+            ShowScrollCount();
             point.SetActive(PlayerInfo.isNew);
         }
     }
@@ -312,15 +312,15 @@ public class CollectionPanel : MonoBehaviour
     /// <summary>
     /// 选中块震动
     /// </summary>
-    private void ImageSnake()
+    private void ImageShake()
     {
-        selected.DOLocalMove(orgin_pos + new Vector2(UnityEngine.Random.Range(-8, 8), UnityEngine.Random.Range(-8, 8)), 0.05f).OnComplete(() =>
+        selected.DOLocalMove(origin_pos + new Vector2(UnityEngine.Random.Range(-8, 8), UnityEngine.Random.Range(-8, 8)), 0.05f).OnComplete(() =>
         {
-            selected.DOLocalMove(orgin_pos, 0.05f).OnComplete(() =>
+            selected.DOLocalMove(origin_pos, 0.05f).OnComplete(() =>
             {
                 if (isSelector)
                 {
-                    ImageSnake();
+                    ImageShake();
                 }
             });
         });
@@ -340,9 +340,9 @@ public class CollectionPanel : MonoBehaviour
         btn_outside.sprite = button_off;
         btn_office.sprite = button_off;
 
-        btn_room.transform.localPosition = orgin_button + new Vector2(-240, 0);
-        btn_outside.transform.localPosition = orgin_button + new Vector2(24, 0);
-        btn_office.transform.localPosition = orgin_button + new Vector2(264, 0);
+        btn_room.transform.localPosition = origin_button + new Vector2(-240, 0);
+        btn_outside.transform.localPosition = origin_button + new Vector2(24, 0);
+        btn_office.transform.localPosition = origin_button + new Vector2(264, 0);
 
         page = 0;
         ShowItemIcon();
@@ -362,9 +362,9 @@ public class CollectionPanel : MonoBehaviour
         btn_outside.sprite = button_on;
         btn_office.sprite = button_off;
 
-        btn_room.transform.localPosition = orgin_button + new Vector2(-264, 0);
-        btn_outside.transform.localPosition = orgin_button + new Vector2(0, 0);
-        btn_office.transform.localPosition = orgin_button + new Vector2(264, 0);
+        btn_room.transform.localPosition = origin_button + new Vector2(-264, 0);
+        btn_outside.transform.localPosition = origin_button + new Vector2(0, 0);
+        btn_office.transform.localPosition = origin_button + new Vector2(264, 0);
 
         page = 0;
         ShowItemIcon();
@@ -384,9 +384,9 @@ public class CollectionPanel : MonoBehaviour
         btn_outside.sprite = button_off;
         btn_office.sprite = button_on;
 
-        btn_room.transform.localPosition = orgin_button + new Vector2(-264, 0);
-        btn_outside.transform.localPosition = orgin_button + new Vector2(-24, 0);
-        btn_office.transform.localPosition = orgin_button + new Vector2(240, 0);
+        btn_room.transform.localPosition = origin_button + new Vector2(-264, 0);
+        btn_outside.transform.localPosition = origin_button + new Vector2(-24, 0);
+        btn_office.transform.localPosition = origin_button + new Vector2(240, 0);
 
         page = 0;
         ShowItemIcon();
@@ -950,7 +950,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 1].part1.sprite = selector.sprite;
                         collection_dict[index + "-" + 1].part1.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -974,7 +974,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 1].part2.sprite = selector.sprite;
                         collection_dict[index + "-" + 1].part2.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -998,7 +998,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 1].part3.sprite = selector.sprite;
                         collection_dict[index + "-" + 1].part3.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1022,7 +1022,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 1].part4.sprite = selector.sprite;
                         collection_dict[index + "-" + 1].part4.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1067,7 +1067,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 2].part1.sprite = selector.sprite;
                         collection_dict[index + "-" + 2].part1.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1091,7 +1091,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 2].part2.sprite = selector.sprite;
                         collection_dict[index + "-" + 2].part2.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1115,7 +1115,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 2].part3.sprite = selector.sprite;
                         collection_dict[index + "-" + 2].part3.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1139,7 +1139,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 2].part4.sprite = selector.sprite;
                         collection_dict[index + "-" + 2].part4.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1183,7 +1183,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 3].part1.sprite = selector.sprite;
                         collection_dict[index + "-" + 3].part1.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1207,7 +1207,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 3].part2.sprite = selector.sprite;
                         collection_dict[index + "-" + 3].part2.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1231,7 +1231,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 3].part3.sprite = selector.sprite;
                         collection_dict[index + "-" + 3].part3.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1255,7 +1255,7 @@ public class CollectionPanel : MonoBehaviour
                         CancelSelect();
                         collection_dict[index + "-" + 3].part4.sprite = selector.sprite;
                         collection_dict[index + "-" + 3].part4.material = null;
-                        JudeAward(key, cc);
+                        JudgeAward(key, cc);
                     });
 
                     selector.transform.DOScale(new Vector2(0.5f, 0.5f), 0.2f);
@@ -1285,7 +1285,7 @@ public class CollectionPanel : MonoBehaviour
         }
         if (PlayerInfo.GetItemCount(10118) > 0 && !b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(36), () =>
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(36), () =>
             {
                 if (WelneLor.LoadConfigData._Config_ComposeManager.JudgeHasData(sc.key))
                 {
@@ -1326,7 +1326,7 @@ public class CollectionPanel : MonoBehaviour
                             }
                             PlayerInfo.SetCollectionData(collections_state);
                             PlayerInfo.SaveItem(10118, -1);
-                            ShowScollCount();
+                            ShowScrollCount();
                             break;
                         }
                     }
@@ -1335,7 +1335,7 @@ public class CollectionPanel : MonoBehaviour
         }
         else if (!b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(35), null, 53);
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(35), null, 53);
         }
     }
 
@@ -1353,7 +1353,7 @@ public class CollectionPanel : MonoBehaviour
         }
         if (PlayerInfo.GetItemCount(10118) > 0 && !b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(36), () =>
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(36), () =>
             {
                 if (WelneLor.LoadConfigData._Config_ComposeManager.JudgeHasData(sc.key))
                 {
@@ -1394,7 +1394,7 @@ public class CollectionPanel : MonoBehaviour
                             }
                             PlayerInfo.SetCollectionData(collections_state);
                             PlayerInfo.SaveItem(10118, -1);
-                            ShowScollCount();
+                            ShowScrollCount();
                             break;
                         }
                     }
@@ -1403,7 +1403,7 @@ public class CollectionPanel : MonoBehaviour
         }
         else if (!b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(35), null, 53);
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(35), null, 53);
         }
     }
 
@@ -1420,7 +1420,7 @@ public class CollectionPanel : MonoBehaviour
         }
         if (PlayerInfo.GetItemCount(10118) > 0 && !b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(36), () =>
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(36), () =>
             {
                 if (WelneLor.LoadConfigData._Config_ComposeManager.JudgeHasData(sc.key))
                 {
@@ -1461,7 +1461,7 @@ public class CollectionPanel : MonoBehaviour
                             }
                             PlayerInfo.SetCollectionData(collections_state);
                             PlayerInfo.SaveItem(10118, -1);
-                            ShowScollCount();
+                            ShowScrollCount();
                             break;
                         }
                     }
@@ -1470,7 +1470,7 @@ public class CollectionPanel : MonoBehaviour
         }
         else if (!b)
         {
-            UIManager.instance.ShowDialod(GameLanguage.GetWords(35), null, 53);
+            UIManager.instance.ShowDialog(GameLanguage.GetWords(35), null, 53);
         }
     }
 
@@ -1482,21 +1482,21 @@ public class CollectionPanel : MonoBehaviour
         if (isSelector)
         {
             isSelector = false;
-            selector_snake = false;
+            selector_shake = false;
             selector_timer = 0;
             selected.DOKill();
             if (isFinish)
             {
                 selector.transform.DOMove(selected.position, 0.16f).OnComplete(() =>
                 {
-                    selected.localPosition = orgin_pos;
+                    selected.localPosition = origin_pos;
                     selected = null;
                     selector.gameObject.SetActive(false);
                 });
             }
             else
             {
-                selected.localPosition = orgin_pos;
+                selected.localPosition = origin_pos;
                 selected = null;
                 selector.gameObject.SetActive(false);
             }
@@ -1534,7 +1534,7 @@ public class CollectionPanel : MonoBehaviour
     }
 
     //判断是否领取了奖励
-    public void JudeAward(int key, Config_Compose cc)
+    public void JudgeAward(int key, Config_Compose cc)
     {
         PlayerInfo.SetCollectionData(collections_state);
         if (collections_state.ContainsKey(key + "_" + 1) && collections_state.ContainsKey(key + "_" + 2)
@@ -1546,7 +1546,7 @@ public class CollectionPanel : MonoBehaviour
         }
     }
 
-    public void ShowScollCount()
+    public void ShowScrollCount()
     {
         scroll_text.text = "X " + PlayerInfo.GetItemCount(10118);
     }

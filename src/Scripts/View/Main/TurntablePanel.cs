@@ -203,14 +203,14 @@ public class TurntablePanel : MonoBehaviour {
         int random_rot = UnityEngine.Random.Range(4,43);
         int rotate = 45 * index - random_rot - 5 * 360;                               //抽奖位置 - 5圈
         float time = 0.0625f;
-        float lats_rot = 0;
+        float last_rot = 0;
 
         zhuanpan.DOLocalRotate(new Vector3(0,0, 0), 0);
         MediaManager.instance.PlayAudio("shoot");
         zhuanpan.DOLocalRotate(new Vector3(0, 0, rotate), 5).OnUpdate(() => 
         {   
-            time += lats_rot - zhuanpan.transform.localEulerAngles.z / 360;
-            lats_rot = zhuanpan.transform.localEulerAngles.z / 360;
+            time += last_rot - zhuanpan.transform.localEulerAngles.z / 360;
+            last_rot = zhuanpan.transform.localEulerAngles.z / 360;
             if (time > 0.125f || time < -0.125f)
             {
                 time = 0;

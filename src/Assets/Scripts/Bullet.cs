@@ -55,7 +55,6 @@ public class Bullet : MonoBehaviour
     public Vector3 PointVec2ToVec3(Vector2 vec2, float z)
     {
         Vector3 vis = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height, z);
-        Vector3 vt3 = Camera.main.ViewportToWorldPoint(new Vector3(vis.x, vis.y, vis.z));
-        return vt3;
+        return Camera.main.ViewportToWorldPoint(vis);
     }
 }

@@ -27,7 +27,7 @@ public class GameGate : MonoBehaviour
     {
         progressBar = transform.Find("ProgressBar").GetComponent<Scrollbar>();
         progressText = transform.Find("ProgressBar/ProgressText").GetComponent<Text>();
-        DontDestroyOnLoad(transform.gameObject);
+        DontDestroyOnLoad(gameObject);
 
         StartCoroutine("LoadScene");
 

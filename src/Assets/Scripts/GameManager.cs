@@ -352,7 +352,7 @@ public class GameManager : MonoBehaviour
             effect.SetParent(Camera.main.transform);
             effect.DOLocalMove(new Vector3(0, 0.5f, 9), 0.6f).OnComplete(() =>
             {
-                effect.transform.DOKill();
+                effect.DOKill();
                 Destroy(effect.gameObject);
                 effect = MediaManager.instance.ShowParticle("effect/obj_finish_effect_1", parts_1.position);
                 effect.SetParent(Camera.main.transform);
@@ -360,7 +360,7 @@ public class GameManager : MonoBehaviour
                 effect.DOScaleX(1, 0.8f).OnComplete(() =>
                 {
                     ShowFinishObject();
-                    effect.transform.DOKill();
+                    effect.DOKill();
                     Destroy(effect.gameObject);
                     effect = MediaManager.instance.ShowParticle("effect/obj_finish_effect_2", effect.position);
                     effect.SetParent(Camera.main.transform);
@@ -373,7 +373,7 @@ public class GameManager : MonoBehaviour
             effect2.SetParent(Camera.main.transform);
             effect2.DOLocalMove(new Vector3(0, 0.5f, 9), 0.6f).OnComplete(() =>
             {
-                effect2.transform.DOKill();
+                effect2.DOKill();
                 Destroy(effect2.gameObject);
             });
             Transform effect3 = MediaManager.instance.ShowParticle("effect/obj_trail_effect", parts_3.position);
@@ -382,7 +382,7 @@ public class GameManager : MonoBehaviour
             effect3.SetParent(Camera.main.transform);
             effect3.DOLocalMove(new Vector3(0, 0.5f, 9), 0.6f).OnComplete(() =>
             {
-                effect3.transform.DOKill();
+                effect3.DOKill();
                 Destroy(effect3.gameObject);
             });
         });
@@ -661,8 +661,7 @@ public class GameManager : MonoBehaviour
     public Vector3 PointVec2ToVec3(Vector2 vec2, float z)
     {
         Vector3 temp = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height, z);
-        Vector3 dollarPos = Camera.main.ViewportToWorldPoint(new Vector3(temp.x, temp.y, temp.z));
-        return dollarPos;
+        return Camera.main.ViewportToWorldPoint(temp);
     }
     private void GetDollarOnPassPart()
     { 

@@ -100,7 +100,7 @@ public class EvaluationPanel : MonoBehaviour
             dollar_ob.position = start_pos;
             dollar_ob.localScale = new Vector2(1,1);
             UIManager.instance.isClick = true;
-            transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         });
         
     }

@@ -345,7 +345,7 @@ public class PlayerManager : MonoBehaviour
         {
             return;
         }
-        show_cube.gameObject.SetActive(false);
+        show_cube.SetActive(false);
         var go = ObjectPool.instance.CreateObject(PlayerInfo.current_bullet + "", new Vector3(transform.position.x, transform.position.y, transform.position.z + 2.5f), transform.rotation);
         PlayerShake();
         go.transform.localScale = cube_scale;
@@ -474,7 +474,7 @@ public class PlayerManager : MonoBehaviour
                 GameManager.instance.bullets.gameObject.SetActive(true);
                 MediaManager.instance.ShowParticle("effect/hit_effect_1", go.transform.position);
                 MediaManager.instance.PlayAudio("cartoon_glass");
-                OnBulletDestroy(go.transform.gameObject);
+                OnBulletDestroy(go);
                 gameObject.SetActive(false);
                 if (revive_count>0)
                 {

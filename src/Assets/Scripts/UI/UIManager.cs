@@ -714,7 +714,7 @@ public class UIManager : UIBase
         GameObject levelup_effect = GameObject.Instantiate(Resources.Load("Prefabs/levelup") as GameObject, btn.transform.parent);
         levelup_effect.transform.localPosition = Vector2.zero;
         levelup_effect.transform.DOMoveY(levelup_effect.transform.position.y + 130, 0.2f).OnComplete(()=> {
-            Destroy(levelup_effect.gameObject);
+            Destroy(levelup_effect);
         });
 
         if (level < LoadConfigData._Config_PropsManager.GetList().Count)
@@ -745,7 +745,7 @@ public class UIManager : UIBase
         GameObject levelup_effect = GameObject.Instantiate(Resources.Load("Prefabs/levelup") as GameObject, btn.transform.parent);
         levelup_effect.transform.localPosition = Vector2.zero;
         levelup_effect.transform.DOMoveY(levelup_effect.transform.position.y + 130, 0.2f).OnComplete(() => {
-            Destroy(levelup_effect.gameObject);
+            Destroy(levelup_effect);
         });
 
         if (level < LoadConfigData._Config_PropsManager.GetList().Count && LoadConfigData._Config_PropsManager.GetData(level).cost <= PlayerInfo.current_coin)
@@ -773,7 +773,7 @@ public class UIManager : UIBase
         GameObject levelup_effect = GameObject.Instantiate(Resources.Load("Prefabs/levelup") as GameObject, btn.transform.parent);
         levelup_effect.transform.localPosition = Vector2.zero;
         levelup_effect.transform.DOMoveY(levelup_effect.transform.position.y + 130, 0.2f).OnComplete(() => {
-            Destroy(levelup_effect.gameObject);
+            Destroy(levelup_effect);
         });
 
         if (level < LoadConfigData._Config_PropsManager.GetList().Count)
@@ -1123,8 +1123,8 @@ public class UIManager : UIBase
         getitem_panel.gameObject.SetActive(true);
         current_panel.gameObject.SetActive(false);
 
-        title.transform.localScale = new Vector2(2, 2);
-        item.transform.localScale = new Vector2(0, 0);
+        title.localScale = new Vector2(2, 2);
+        item.localScale = new Vector2(0, 0);
         float double_x = btn_getitem_double.transform.localPosition.x;
         float return_x = btn_getitem_return.transform.localPosition.x;
 
@@ -1132,8 +1132,8 @@ public class UIManager : UIBase
         btn_getitem_return.transform.localPosition = new Vector2(Screen.width, btn_getitem_return.transform.localPosition.y);
 
 
-        title.transform.DOScale(new Vector2(1, 1), 0.25f);
-        item.transform.DOScale(new Vector2(1, 1), 0.32f);
+        title.DOScale(new Vector2(1, 1), 0.25f);
+        item.DOScale(new Vector2(1, 1), 0.32f);
         btn_getitem_double.transform.DOLocalMoveX(double_x, 0.4f);
         btn_getitem_return.transform.DOLocalMoveX(return_x, 0.4f).OnComplete(()=> {
             MediaManager.instance.PlayAudio("success");
@@ -1149,8 +1149,8 @@ public class UIManager : UIBase
         isClick = false;
         start_panel.gameObject.SetActive(true);
 
-        title.transform.DOScale(new Vector2(0, 0), 0.4f);
-        item.transform.DOScale(new Vector2(0, 0), 0.4f);
+        title.DOScale(new Vector2(0, 0), 0.4f);
+        item.DOScale(new Vector2(0, 0), 0.4f);
 
         float local_double_y = btn_getitem_double.transform.localPosition.y;
         float local_return_y = btn_getitem_return.transform.localPosition.y;
@@ -1541,8 +1541,6 @@ public class UIManager : UIBase
     {
         Vector3 vec3 = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height, z);
 
-        Vector3 world_vec3 = Camera.main.ViewportToWorldPoint(new Vector3(vec3.x, vec3.y, vec3.z));
-
-        return world_vec3;
+        return Camera.main.ViewportToWorldPoint(vec3);
     }
 }

@@ -133,7 +133,7 @@ public class TurntablePanel : MonoBehaviour {
     //转盘刷新倒计时
     private void CalcTime()
     {
-        long last_time = 21600 - (WelneLor.TimeTools.GetCurrentTimestamp(false)  - PlayerInfo.last_turntable_time);
+        long last_time = 21600 - (TimeTools.GetCurrentTimestamp(false)  - PlayerInfo.last_turntable_time);
         if (last_time < 0)                //免费抽奖
         {
             time_text.gameObject.SetActive(false);
@@ -209,8 +209,8 @@ public class TurntablePanel : MonoBehaviour {
         MediaManager.instance.PlayAudio("shoot");
         zhuanpan.DOLocalRotate(new Vector3(0, 0, rotate), 5).OnUpdate(() => 
         {   
-            time += last_rot - zhuanpan.transform.localEulerAngles.z / 360;
-            last_rot = zhuanpan.transform.localEulerAngles.z / 360;
+            time += last_rot - zhuanpan.localEulerAngles.z / 360;
+            last_rot = zhuanpan.localEulerAngles.z / 360;
             if (time > 0.125f || time < -0.125f)
             {
                 time = 0;

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using WelneLor;
+using Config;
 
 public class GameGate : MonoBehaviour
 {
@@ -195,7 +196,7 @@ public class GameGate : MonoBehaviour
         int count = 0;
         int virtualProgress = 80;
         int realProgress = 0;
-        async = SceneManager.LoadSceneAsync(1);
+        async = SceneManager.LoadSceneAsync((int)SceneID.GAMESCENE);
         async.allowSceneActivation = false;
         //真实值
         while (async.progress < 0.8f)

@@ -336,7 +336,7 @@ public class GameManager : MonoBehaviour
     {
         UIManager.instance.isClick = false;
         SDKManager.instance.LevelSuccessAnalytics(PlayerInfo.current_level, PlayerInfo.current_item + 1);
-        PlayerInfo.SaveData("100201", PlayerInfo.current_level + string.Empty);
+        PlayerInfo.SaveData(PlayerInfo.KEY_LEVEL, PlayerInfo.current_level + string.Empty);
        
         PlayerInfo.ChangeCurrentCoin(coin_count);
         game_state = GameState.finished;

@@ -60,7 +60,7 @@ public class PlayerInfo
     public static Dictionary<string, byte> collection_state = new Dictionary<string, byte>();
 
     //存档键
-    private const string KEY_LEVEL = "100201";
+    public const string KEY_LEVEL = "100201";
     private const string KEY_ITEM = "100202";
     private const string KEY_MAX_LEVEL = "100203";
     private const string KEY_MAX_ITEM = "100204";
@@ -76,7 +76,7 @@ public class PlayerInfo
     private const string KEY_DOLLAR = "100602";
     private const string KEY_CREATE_TIME = "100603";
     private const string KEY_IS_PLAY = "100604";
-    private const string KEY_PLAY_COUNT = "playcount";
+    public const string KEY_PLAY_COUNT = "playcount";
     private const string KEY_AWARD_DAY = "100701";
     private const string KEY_AWARD_DATE = "100702";
     private const string KEY_TODAY = "100703";
@@ -86,7 +86,7 @@ public class PlayerInfo
     private const string KEY_MUSIC = "101101";
     private const string KEY_AUDIO = "101102";
     private const string KEY_SHAKE = "101103";
-    private const string KEY_RATE = "10010";
+    public const string KEY_RATE = "10010";
 
     //读取全部存档
     public static void InitPlayerInfo()

@@ -877,11 +877,11 @@ public class UIManager : UIBase
     public void ShowGetDollarPanel()
     {
         transform.Find("GameGetDollarPanel").gameObject.SetActive(true);
-        if (PlayerInfo.isDollar && !PlayerPrefs.HasKey("10010"))
+        if (PlayerInfo.isDollar && !PlayerPrefs.HasKey(PlayerInfo.KEY_RATE))
         {
             PlayerInfo.isPlay = true;
             PlayerInfo.play_count ++;
-            PlayerInfo.SaveData("playcount",PlayerInfo.play_count + "");
+            PlayerInfo.SaveData(PlayerInfo.KEY_PLAY_COUNT,PlayerInfo.play_count + "");
         }
     }
 

@@ -230,9 +230,9 @@ public class GameGate : MonoBehaviour
     /// <summary>
     /// 设置加载百分比及文字显示
     /// </summary>
-    private int SetLoadingPercentage(int virtualProgress, int count)
+    private int SetLoadingPercentage(int progress, int count)
     {
-        if (virtualProgress <= 100)
+        if (progress <= 100)
         {
             if (count < 16)
             {
@@ -254,7 +254,7 @@ public class GameGate : MonoBehaviour
                 progressText.text = "Loading...";
                 count = 0;
             }
-            progressBar.size = virtualProgress / 100f;
+            progressBar.size = progress / 100f;
         }
         return count;
     }

@@ -224,9 +224,9 @@ public class GameManager : MonoBehaviour
 
         temp_level = PlayerInfo.current_level - 101000 + "-" + (current_item_index + 1);
     
-        Config_Item Itemdatas = LoadConfigData._Config_ItemManager.GetData(current_item);
-        current_coin_count = Itemdatas.coin_award;
-        string[] parts = Itemdatas.parts.Split(',');
+        Config_Item item_data = LoadConfigData._Config_ItemManager.GetData(current_item);
+        current_coin_count = item_data.coin_award;
+        string[] parts = item_data.parts.Split(',');
 
         //获取玩法总数
         item_count = item.Length;
@@ -294,7 +294,7 @@ public class GameManager : MonoBehaviour
 
         temp_list = Objs1List;
         cube_count = Objs1List.Count + Objs2List.Count + Objs3List.Count;
-        CreatorBarrier(Itemdatas);
+        CreateBarrier(item_data);
     }
 
   
@@ -472,7 +472,7 @@ public class GameManager : MonoBehaviour
 
     #endregion
     #region 根据玩法创建障碍物
-    private void CreatorBarrier(Config_Item item)
+    private void CreateBarrier(Config_Item item)
     {
         if (!PlayerInfo.isShootTeach) return;
 

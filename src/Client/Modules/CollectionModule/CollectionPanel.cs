@@ -647,17 +647,17 @@ public class CollectionPanel : MonoBehaviour
                     panel_2_list[i - 1].icon.transform.parent.gameObject.SetActive(true);
 
                     //记录对应饰品号
-                    int item_id = 0;
+                    int item_order = 0;
                     switch (co_current_panel)
                     {
                         case CollectionType.room:
-                            item_id = 25;
+                            item_order = 25;
                             break;
                         case CollectionType.outside:
-                            item_id = 19;
+                            item_order = 19;
                             break;
                         case CollectionType.office:
-                            item_id = 41;
+                            item_order = 41;
 
                             break;
                     }
@@ -669,7 +669,7 @@ public class CollectionPanel : MonoBehaviour
                         panel_2_list[i - 1].icon.material = null;
 
                         //星星遮罩
-                        if (item_id <= order)
+                        if (item_order <= order)
                         {
                             panel_2_list[i - 1].star.gameObject.SetActive(true);
                             panel_2_list[i - 1].star.material = null;
@@ -687,7 +687,7 @@ public class CollectionPanel : MonoBehaviour
                         panel_2_list[i - 1].icon.material = icon_shadow;
 
                         //星星阴影
-                        if (item_id <= order)
+                        if (item_order <= order)
                         {
                             panel_2_list[i - 1].star.gameObject.SetActive(true);
                             panel_2_list[i - 1].star.material = icon_shadow;
